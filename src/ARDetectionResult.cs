@@ -36,9 +36,9 @@ public class ARDetectionResult : IComparable
 	
 	public bool SameInPixelLevel(ARDetectionResult otherResult, float threshold)
 	{
-		// Starts at 10 and passes that to vertexData, which adds 10 again, so this reads beyond
-		// the eight vertex values.
-		for(int i = 10; i < RESULT_DATA_SIZE; i++)
+		// vertexData adds the vertex block's offset of 10 itself, so i runs over the eight vertex
+		// values 0..7.
+		for(int i = 0; i < RESULT_DATA_SIZE - 10; i++)
 		{
 			if(Mathf.Abs(vertexData(i) - otherResult.vertexData(i)) > threshold)
 			{

@@ -36,7 +36,7 @@ public class IronEggWebcamSelector : aiGUIBase {
 
 	// Use this for initialization
 	void Awake () {
-		_layout = new aiGUILayoutElement(aiGUIAligment.BottomCenter, new Rect(0f,0f,0.8f,0.6f),true);
+		_layout = new aiGUILayoutElement(aiGUIAligment.Bottom, new Rect(0f,0f,0.8f,0.6f),true,null);
 
 		_layoutButtons = new aiGUILayoutElement(aiGUIAligment.TopLeft,buttonsGroup,true,_layout);
 

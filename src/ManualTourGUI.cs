@@ -11,6 +11,17 @@ public class ManualTourGUI : aiGUIBase {
 	protected Rect upRect ,leftRect,rightRect,downRect;
 
 	protected float _fov = 60f;
+
+	void Awake () {
+		// Anchored at the bottom centre and two buttons high, so it can slide up from below.
+		_layout = new aiGUILayoutElement(aiGUIAligment.Bottom, new Rect(0f, 0f, Screen.width, 2f * buttonHeight));
+
+		// Forward in the middle of the top row; left, backward and right make the bottom row.
+		upRect = new Rect(buttonWidth, 0f, buttonWidth, buttonHeight);
+		leftRect = new Rect(0f, buttonHeight, buttonWidth, buttonHeight);
+		downRect = new Rect(buttonWidth, buttonHeight, buttonWidth, buttonHeight);
+		rightRect = new Rect(2f * buttonWidth, buttonHeight, buttonWidth, buttonHeight);
+	}
 	
 	// Update is called once per frame
 	void Update () {
