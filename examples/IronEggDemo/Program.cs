@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 public static class Program {
@@ -23,8 +24,10 @@ public static class Program {
 				case "":
 					break;
 				case "frames":
+					// In real time, so that background work such as WWW can finish as in Unity.
 					for (int i = int.Parse(words[1]); i > 0; i--) {
 						Engine.Frame();
+						Thread.Sleep(1000 / 60);
 					}
 					break;
 				case "mouse":

@@ -42,7 +42,8 @@ public class iTween : MonoBehaviour {
 		float time = Convert.ToSingle(_args["time"]);
 		float from = Convert.ToSingle(_args["from"]);
 		float to = Convert.ToSingle(_args["to"]);
-		if (_elapsed < time) {
+		// The tolerance keeps float sums of deltaTime from adding a frame.
+		if (_elapsed < time - 1e-4f) {
 			float t = _elapsed / time;
 			// Exponential, scaled to be exact at both ends.
 			float eased = (EaseType)_args["easetype"] == EaseType.easeInExpo
