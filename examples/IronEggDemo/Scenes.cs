@@ -52,7 +52,7 @@ public static class Scenes {
 	}
 
 	public static void IronEgg() {
-		new GameObject("Background").AddComponent<IronEggGUITest>(t => t.background = Placeholder("background", 1024, 768));
+		new GameObject("Background").AddComponent<IronEggGUITest>(t => t.background = Placeholder("background"));
 		MainCamera();
 		GameObject webcam = WebcamObject(false);
 		new GameObject("WebcamSelector").AddComponent<IronEggWebcamSelector>(s => {

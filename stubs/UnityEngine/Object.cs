@@ -113,9 +113,9 @@ namespace UnityEngine {
 
 		internal GameObject CloneTree(Transform parent) {
 			GameObject clone = new GameObject(parent == null ? name + "(Clone)" : name);
+			clone._transform.parent = parent;
 			clone._transform.localPosition = _transform.localPosition;
 			clone._transform.localRotation = _transform.localRotation;
-			clone._transform.parent = parent;
 			foreach (Component c in components) {
 				if (c != _transform) {
 					clone.components.Add(c.CloneFor(clone));
