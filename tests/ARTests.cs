@@ -14,10 +14,7 @@ public class ARTests : SceneTest {
 
 	[Fact]
 	public void DetectorShowsMovesAndHidesTheEggAndReplaysTheLastPose() {
-		Scenes.Selector();
-		Frames(1);
-		GameObject webcam = GameObject.Find("Webcam");
-		webcam.SendMessage("WebcamSelected", new Webcam(0, 1));
+		GameObject webcam = SelectWebcam(1);
 		// passes every 3 frames: 1 to 6 at confidence 0.9 nearing from z 1000 to 500 (scaled by 0.03)
 		Frames(16);
 		GameObject egg = GameObject.Find("IronEgg(Clone)");
@@ -95,10 +92,7 @@ public class ARTests : SceneTest {
 
 	[Fact]
 	public void AdjustPanelShowsTheThresholdImageAndTunesTheDetector() {
-		Scenes.Selector();
-		Frames(1);
-		GameObject webcam = GameObject.Find("Webcam");
-		webcam.SendMessage("WebcamSelected", new Webcam(0, 1));
+		GameObject webcam = SelectWebcam(1);
 		ARDetector detector = webcam.GetComponent<ARDetector>();
 		Engine.buttonsDown.Add("Show Adjust Panel");
 		Frames(1);

@@ -57,6 +57,15 @@ public abstract class SceneTest {
 		Engine.Frame();
 	}
 
+	// The selector scene's "Webcam" object, sent a Webcam opened at that mode of camera 0.
+	protected static GameObject SelectWebcam(int mode) {
+		Scenes.Selector();
+		Frames(1);
+		GameObject webcam = GameObject.Find("Webcam");
+		webcam.SendMessage("WebcamSelected", new Webcam(0, mode));
+		return webcam;
+	}
+
 	protected static string Screen() {
 		return string.Join("\n", Engine.guiLines);
 	}

@@ -72,10 +72,7 @@ public class WebcamTests : SceneTest {
 		// 2x2, top row red and blue, bottom row green and white
 		File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(cameras), "f.ppm"),
 			System.Text.Encoding.ASCII.GetBytes("P6\n2 2\n255\n").Concat(new byte[] { 255, 0, 0, 0, 0, 255, 0, 255, 0, 255, 255, 255 }).ToArray());
-		Scenes.Selector();
-		Frames(1);
-		GameObject webcam = GameObject.Find("Webcam");
-		webcam.SendMessage("WebcamSelected", new Webcam(0, 0));
+		GameObject webcam = SelectWebcam(0);
 		Frames(10);
 		Texture2D left = (Texture2D)webcam.GetComponent<Renderer>().materials[0].mainTexture;
 		Texture2D right = (Texture2D)webcam.GetComponent<Renderer>().materials[1].mainTexture;
