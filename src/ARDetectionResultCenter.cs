@@ -15,13 +15,20 @@ public class ARDetectionResultCenter {
     public ARDetectionResultCenter(ref ARPattern[] patts)
     {
         _patterns = patts;
-        _resultDatas = new float[ARDetectionResult.RESULT_DATA_SIZE * patts.Length];
+        // One slot for each instance of each pattern, the patterns' slots one after another.
+        int numSlots = 0;
+        foreach(ARPattern patt in patts)
+        {
+            numSlots += patt.maxInstances;
+        }
+        _resultDatas = new float[ARDetectionResult.RESULT_DATA_SIZE * numSlots];
         // Pinned so the address stays fixed for native writes; the handle is not kept, so the pin
         // is never released.
         _resultDatasPtr = GCHandle.Alloc(_resultDatas, GCHandleType.Pinned).AddrOfPinnedObject();
         _numResultsEachPattern = new int[patts.Length];
         _numResultsEachPatternPtr = GCHandle.Alloc(_numResultsEachPattern, GCHandleType.Pinned).AddrOfPinnedObject();
                 
+        int slot = 0;
         for(int i = 0 ; i < _patterns.Length ; i++)
         {
             // Each entry starts at the pattern's maxInstances as the capacity passed to native
@@ -31,9 +38,7 @@ public class ARDetectionResultCenter {
             ARDetectionResult[] results = new ARDetectionResult[_patterns[i].maxInstances];
             for(int j = 0 ; j < _patterns[i].maxInstances ; j++)
             {
-                // Passes i, the pattern index, so all instances of one pattern view the same
-                // 18-value slot.
-                results[j] = new ARDetectionResult(ref _resultDatas, i);
+                results[j] = new ARDetectionResult(ref _resultDatas, slot++);
             }
             _patterns[i].detectionResults = results;
         }

@@ -39,7 +39,8 @@ public class IronEggAnimationControl : MonoBehaviour {
 			if(!animation.IsPlaying("stand") && !_inDelay){
 				Debug.Log("Start Stand!!");
 				
-				StartCoroutine(DelayAndStand(1.5f));
+				// Started by name, so that StopCoroutine("DelayAndStand") can stop it.
+				StartCoroutine("DelayAndStand", 1.5f);
 				
 			}
 		}

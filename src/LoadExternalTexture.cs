@@ -66,6 +66,13 @@ public class LoadExternalTexture : MonoBehaviour {
 		
 		yield return www;
 
+		if(www.error != null)
+		{
+			Debug.LogError("Error while loading " + textureURL + ": " + www.error);
+			www.Dispose();
+			yield break;
+		}
+
 		// An existing texture is refilled in place; only a material without one gets a new
 		// texture.
 		if(material.mainTexture != null)
@@ -74,6 +81,7 @@ public class LoadExternalTexture : MonoBehaviour {
 			material.mainTexture = www.texture;
 
 		Debug.Log("Reload textures");
+		www.Dispose();
 		
 		
 	}

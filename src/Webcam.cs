@@ -89,6 +89,7 @@ public class Webcam {
         }
         if(!setMode(modeNr, resolution))
         {
+            disconnectFromDevice();
             throw new WebcamException("Error while setting mode: " + modeNr);
         }
         // Width and height come from the mode set, replacing the 320x240 defaults.
@@ -96,6 +97,7 @@ public class Webcam {
         this._height = resolution[1];
         if (!startVideoStream((int)WebcamImageType.RGB24)) //camImageType: 0=GREY, 1=RBG24
         {
+            disconnectFromDevice();
             throw new WebcamException("Error while strating the video stream");
         }
         // Only set after every step succeeds, so a throw leaves no active webcam while the
@@ -149,6 +151,7 @@ public class Webcam {
             int numResolutions = nrOfSupportedModes();
             if(numResolutions == -1)
             {
+                disconnectFromDevice();
                 throw new WebcamException("Error while query number of modes from device: " + i);
             }
             WebcamResolutionInfo[] resolutionInfos = new WebcamResolutionInfo[numResolutions];
@@ -157,6 +160,7 @@ public class Webcam {
                 int[] modeData = new int[3];
                 if(!getModeData(j, modeData))
                 {
+                    disconnectFromDevice();
                     throw new WebcamException("Error while query mode data from device: " + i);
                 }
                 // Mode index j is kept so it can be passed to setMode later.

@@ -113,8 +113,8 @@ public class aiGUILayoutElement
                 return drawRect;
 
             Rect rect = new Rect(
-                _drawRect.x - _container.groupDrawRect.x,
-                _drawRect.y - _container.groupDrawRect.y,
+                _drawRect.x - _container.drawRect.x,
+                _drawRect.y - _container.drawRect.y,
                 _drawRect.width,
                 _drawRect.height);
 

@@ -67,10 +67,12 @@ public class ARTests : SceneTest {
 
 	[Fact]
 	public void ResultCenterGivesEachPatternViewsOverOneBuffer() {
-		ARPattern[] patterns = { new ARPattern { bluePrint = EggPrefab() }, new ARPattern() };
+		ARPattern[] patterns = { new ARPattern { bluePrint = EggPrefab() }, new ARPattern { maxInstances = 2 } };
 		ARDetectionResultCenter center = new ARDetectionResultCenter(ref patterns);
-		float[] data = new float[2 * ARDetectionResult.RESULT_DATA_SIZE];
-		for (int slot = 0; slot < 2; slot++) {
+		// a slot for each instance
+		float[] data = new float[3 * ARDetectionResult.RESULT_DATA_SIZE];
+		Assert.Equal(data.Length, patterns[0].detectionResults[0].resultDatas.Length);
+		for (int slot = 0; slot < 3; slot++) {
 			float[] values = { 0.9f - slot, 1, 2, 3, 0, 0, 0, 1, 160, 120 };
 			values.CopyTo(data, slot * 18);
 			for (int v = 0; v < 8; v++) {
@@ -84,6 +86,7 @@ public class ARTests : SceneTest {
 		Assert.False(last.detected);
 		Assert.True(last.SameInPixelLevel(first, 0.6f));
 		Assert.False(first.SameInPixelLevel(last, 0.4f));
+		Assert.Equal(0.9f - 2, patterns[1].detectionResults[1].confidence);
 		patterns[0].UpdateDetectionResults();
 		ARMarker marker = GameObject.Find("Egg(Clone)").GetComponent<ARMarker>();
 		Assert.Same(first, marker.oldDetectionResult);

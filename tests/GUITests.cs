@@ -89,6 +89,8 @@ public class GUITests : SceneTest {
 		Assert.Equal("(256, 192, 512, 384)", box.drawRect.ToString());
 		Assert.Equal("(658, 516, 100, 50)", inner.drawRect.ToString());
 		Assert.Equal("(402, 324, 100, 50)", inner.groupDrawRect.ToString());
+		// inside the group opened on inner's group rect, inside box's
+		Assert.Equal("(5, 5, 10, 10)", new aiGUILayoutElement(aiGUIAligment.TopLeft, new Rect(5, 5, 10, 10), false, inner).groupDrawRect.ToString());
 		inner.scaleX = 2;
 		inner.UpdateDrawRect();
 		Assert.Equal("(558, 516, 200, 50)", inner.drawRect.ToString());

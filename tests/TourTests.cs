@@ -61,10 +61,10 @@ public class TourTests : SceneTest {
 	public void UpdateLoadsEachImageAndBumpClearsAndRestoresTheBumpMaps() {
 		string png = Path.Combine(Directory.CreateTempSubdirectory().FullName, "red-blue.png");
 		File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAIAAAB7QOjdAAAADUlEQVR4nGP4zwAE/wEHAAH/4iOeWQAAAABJRU5ErkJggg=="));
-		Scenes.Tour(new[] { "file://" + png });
+		Scenes.Tour(new[] { "file://" + png, "file://" + png + ".missing" });
 		Frames(1);
 		Click(50, 30);
-		for (int i = 0; i < 100 && !log.ToString().Contains("Reload textures"); i++) {
+		for (int i = 0; i < 100 && !(log.ToString().Contains("Reload textures") && log.ToString().Contains("Error")); i++) {
 			Thread.Sleep(10);
 			Frames(1);
 		}
@@ -72,6 +72,9 @@ public class TourTests : SceneTest {
 		Texture2D image = (Texture2D)material.mainTexture;
 		Assert.Equal((2, 1), (image.width, image.height));
 		Assert.Equal((new Color(1, 0, 0, 1), new Color(0, 0, 1, 1)), (image.GetPixel(0, 0), image.GetPixel(1, 0)));
+		// the missing image leaves its texture as it was
+		Assert.Equal(64, GameObject.Find("Textures").GetComponent<Renderer>().materials[1].mainTexture.width);
+		Assert.Single(log.ToString().Split('\n'), l => l.StartsWith("Reload textures"));
 		LoadExternalTexture loader = GameObject.Find("Textures").GetComponent<LoadExternalTexture>();
 		Texture bump = material.GetTexture("_BumpMap");
 		loader.bump = false;

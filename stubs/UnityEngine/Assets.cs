@@ -195,8 +195,8 @@ namespace UnityEngine {
 	}
 
 	// Fetches file:// and http:// addresses in the background; images decode with StbImageSharp.
-	public class WWW {
-		readonly Task<byte[]> _fetch;
+	public class WWW : IDisposable {
+		Task<byte[]> _fetch;
 
 		public WWW(string url) {
 			_fetch = url.StartsWith("file://")
@@ -205,6 +205,9 @@ namespace UnityEngine {
 		}
 
 		public bool isDone { get { return _fetch.IsCompleted; } }
+
+		// null unless the fetch failed.
+		public string error { get { return _fetch.IsFaulted ? _fetch.Exception.InnerException.Message : null; } }
 
 		public Texture2D texture {
 			get {
@@ -215,6 +218,12 @@ namespace UnityEngine {
 		}
 
 		public void LoadImageIntoTexture(Texture2D tex) {
+			if (error != null) {
+				// Unity puts a small question-mark image in place of what did not load; here a blank one.
+				tex.Resize(8, 8);
+				tex.SetPixels(new Color[64]);
+				return;
+			}
 			ImageResult image = ImageResult.FromMemory(_fetch.GetAwaiter().GetResult(), ColorComponents.RedGreenBlueAlpha);
 			Color[] colors = new Color[image.Width * image.Height];
 			for (int i = 0; i < colors.Length; i++) {
@@ -224,6 +233,11 @@ namespace UnityEngine {
 			}
 			tex.Resize(image.Width, image.Height);
 			tex.SetPixels(colors);
+		}
+
+		// Lets go of the downloaded data.
+		public void Dispose() {
+			_fetch = null;
 		}
 	}
 }

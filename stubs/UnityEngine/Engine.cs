@@ -15,6 +15,7 @@ namespace UnityEngine {
 		class Routine {
 			public MonoBehaviour owner;
 			public IEnumerator iterator;
+			public string name;
 			public int frame;
 			public float resumeAt;
 			public WWW www;
@@ -165,15 +166,15 @@ namespace UnityEngine {
 			Debug.LogError(e.GetType().Name + ": " + e.Message);
 		}
 
-		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator iterator) {
-			Routine r = new Routine { owner = owner, iterator = iterator };
+		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator iterator, string name) {
+			Routine r = new Routine { owner = owner, iterator = iterator, name = name };
 			if (Step(r)) {
 				_routines.Add(r);
 			}
 		}
 
 		internal static void StopCoroutine(MonoBehaviour owner, string methodName) {
-			_routines.RemoveAll(r => r.owner == owner && r.iterator.GetType().Name.StartsWith("<" + methodName + ">"));
+			_routines.RemoveAll(r => r.owner == owner && r.name == methodName);
 		}
 
 		// Runs to the next yield and sets when to resume: null or 0 next frame, WaitForSeconds

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine {
 	public class Object {
@@ -170,10 +171,16 @@ namespace UnityEngine {
 		internal bool started;
 
 		public void StartCoroutine(IEnumerator routine) {
-			Engine.StartCoroutine(this, routine);
+			Engine.StartCoroutine(this, routine, null);
 		}
 
-		// Stops this component's coroutines whose iterator method has that name.
+		public void StartCoroutine(string methodName, object value) {
+			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, new[] { value }), methodName);
+		}
+
+		// Stops this component's coroutines started by that name; as in Unity, not those started
+		// from an IEnumerator.
 		public void StopCoroutine(string methodName) {
 			Engine.StopCoroutine(this, methodName);
 		}
